@@ -78,7 +78,7 @@ namespace DoubleAndTripleQuivers
             if (campaign == null)
                 return;
             CampaignGameStarter campaignGameStarter = (CampaignGameStarter)gameStarterObject;
-            campaignGameStarter.AddBehavior((CampaignBehaviorBase)new DoubleAndTripleQuiversBaseBehavior());
+            campaignGameStarter.AddBehavior(new DoubleAndTripleQuiversBaseBehavior());
         }
     }
 }
