@@ -46,15 +46,13 @@ namespace DoubleAndTripleQuivers
         }
         private bool RandomChance(int chance)
         {
-            int val = rnd.Next(100);
-            if (val < chance) return true;
+            if (rnd.Next(100) < chance) return true;
             return false;
         }
         private bool DoesItemExist(Town town, string itemID)
         {
             var item = MBObjectManager.Instance.GetObject<ItemObject>(itemID);
-            int index = town.Owner.ItemRoster.FindIndexOfItem(item);
-            if (index == -1)
+            if (town.Owner.ItemRoster.FindIndexOfItem(item) == -1)
                 return false;
             return true;
         }
